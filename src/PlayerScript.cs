@@ -187,11 +187,12 @@ public class PlayerScript : MonoBehaviour {
         {
             healthBar.gameObject.SetActive(true);
             // The slow refill starts only when the hit lands on a bar at 0.8 or above.
-            if(healthBar.value >= 0.8f)
+            bool refill = healthBar.value >= 0.8f;
+            healthBar.value = healthBar.value - 0.2f;
+            if(refill)
             {
                 StartCoroutine("DisableBar");
             }
-            healthBar.value = healthBar.value - 0.2f;
             // Disabling the hitting collider makes one blow count once; the titan re-enables it on
             // its next attack.
             other.GetComponent<SphereCollider>().enabled = false;        

@@ -189,13 +189,13 @@ public class TitanScript : MonoBehaviour {
         anim.SetTrigger("Alive");
         GetComponent<CapsuleCollider>().enabled = true;
         healthBar.value = 1f;
-        // From the last waypoint this sets 0 and then increments to 1; with four waypoints, 3
-        // becomes 1 and 1 becomes 2.
+        // Revives at the next waypoint, wrapping after the last one; with four waypoints, 3
+        // becomes 0 and 1 becomes 2.
         if (curWaypoint == maxWaypoint)
         {
             curWaypoint = 0;
         }
-        if(curWaypoint < maxWaypoint)
+        else if(curWaypoint < maxWaypoint)
         {
             curWaypoint++;
         }
