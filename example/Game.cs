@@ -14,7 +14,13 @@ public static class Game {
     public static void Main() {
         Start();
         string line;
-        while (!Engine.HasQuit && (line = Console.ReadLine()) != null) Command(line);
+        while (!Engine.HasQuit && (line = Console.ReadLine()) != null) {
+            try {
+                Command(line);
+            } catch (FormatException) {
+                Console.WriteLine("Not a number in: " + line);
+            }
+        }
     }
 
     public static void Start() {
@@ -57,7 +63,7 @@ public static class Game {
             case "show" when words.Length == 2 && Named(words[1]) != null:
                 Console.WriteLine(Show(Named(words[1])));
                 return;
-            case "tap" or "show" when words.Length > 1:
+            case "tap" or "show" when words.Length > 1 && Named(words[1]) == null:
                 Console.WriteLine("No object named " + words[1]);
                 return;
             default:
