@@ -89,6 +89,8 @@ public class TitanScript : MonoBehaviour {
     public void Patrolling()
     {
         agent.speed = 3f;
+        // A chase leaves the agent halting 4 units short; patrol walks onto the waypoint.
+        agent.stoppingDistance = 0;
         Vector3 pos = transform.position;
         // Height is ignored, so a waypoint above or below the ground still counts as reached.
         pos.y = 0;

@@ -236,7 +236,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void TitanPatrolsFarChasesNearAndStompsOrBeatsClose() {
+    public void TitanPatrolsFarChasesNearStompsOrBeatsCloseAndPatrolsAgain() {
         Run("tap MainMenu TitanMode", "wait 1");
         var titan = Find("Titan").transform;
         Assert.InRange(titan.position.x, 2, 4);
@@ -253,6 +253,10 @@ public class GameTests {
         Assert.True(Find("StompEffect").activeSelf);
         Assert.True(Get<SphereCollider>("RightHanditem_Null").enabled);
         Assert.Equal(180, titan.eulerAngles.y, 1);
+        // Back beyond 20 after the chase, it patrols onto its waypoint and on to the next.
+        Place("Player", 0, -100);
+        Run("wait 4");
+        Assert.Equal(2, Get<TitanScript>("Titan").curWaypoint);
     }
 
     [Fact]
