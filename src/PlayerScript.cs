@@ -98,7 +98,7 @@ public class PlayerScript : MonoBehaviour {
         if (weapon != null)
         {
             FindClosestEnemy();
-            float distance = Vector3.Distance(closest.transform.position, transform.position);
+            float distance = closest != null ? Vector3.Distance(closest.transform.position, transform.position) : Mathf.Infinity;
             if (distance <= 5f)
             {
                 Vector3 targetPostition = new Vector3(closest.transform.position.x, this.gameObject.transform.position.y, closest.transform.position.z);
