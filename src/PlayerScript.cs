@@ -186,8 +186,9 @@ public class PlayerScript : MonoBehaviour {
         if(other.gameObject.name == "RightToes" || other.gameObject.name == "RightHanditem_Null")
         {
             healthBar.gameObject.SetActive(true);
-            // The slow refill starts only when the hit lands on a bar at 0.8 or above.
-            bool refill = healthBar.value >= 0.8f;
+            // The slow refill starts only when the hit lands on a full bar; until the bar is full
+            // again that refill runs, so a later hit starts no second one.
+            bool refill = healthBar.value >= 1f;
             healthBar.value = healthBar.value - 0.2f;
             if(refill)
             {
