@@ -49,9 +49,9 @@ public class FieldOfView : MonoBehaviour {
             // viewAngle is the full cone, so compare against half of it; 90 accepts targets within
             // 45 degrees either side of forward.
             if (Vector3.Angle (transform.forward, dirToTarget) < viewAngle / 2) {
-                float distanciToTarget = Vector3.Distance (transform.position, target.position);
+                float distanceToTarget = Vector3.Distance (transform.position, target.position);
 
-                if (!Physics.Raycast (transform.position, dirToTarget, distanciToTarget, obstacleMask)) {
+                if (!Physics.Raycast (transform.position, dirToTarget, distanceToTarget, obstacleMask)) {
                     victimScript.Detected = true;
                 }
             }

@@ -54,23 +54,23 @@ public class PlayerScript : MonoBehaviour {
     public void Moving()
     {
                
-        Vector2 direciton = joystickScript.GetDirection();
-        currentSpeed = direciton.magnitude;
+        Vector2 direction = joystickScript.GetDirection();
+        currentSpeed = direction.magnitude;
 
         // Signed stick angle measured from straight down, positive to the left. Down gives 0, left
         // 90, right -90, up 180.
-        float theta = Mathf.Sign(Vector2.Dot(direciton, -Vector2.right)) * Vector2.Angle(direciton, -Vector2.up);
+        float theta = Mathf.Sign(Vector2.Dot(direction, -Vector2.right)) * Vector2.Angle(direction, -Vector2.up);
 
         Vector2 vector2FCameraF = new Vector2(fancyCamera.transform.forward.x, fancyCamera.transform.forward.z);
         Vector2 vector2FCameraR = new Vector2(fancyCamera.transform.right.x, fancyCamera.transform.right.z);
         Vector2 vector2Forward = new Vector2(transform.forward.x, transform.forward.z);
         // Hero facing relative to the camera's forward on the ground plane, positive when the hero
         // turns toward the camera's left.
-        float vopn = Mathf.Sign(Vector2.Dot(vector2Forward, -vector2FCameraR)) * Vector2.Angle(vector2Forward, vector2FCameraF);
+        float facingAngle = Mathf.Sign(Vector2.Dot(vector2Forward, -vector2FCameraR)) * Vector2.Angle(vector2Forward, vector2FCameraF);
 
         // The sum is wrapped into -180..180 so the turn takes the shorter way; 170 + 30 = 200
         // becomes -160.
-        float angle = (direciton != Vector2.zero)? vopn + theta : 0;
+        float angle = (direction != Vector2.zero)? facingAngle + theta : 0;
         if (angle < -180f) {
             angle = 360f + angle;
         } else if (angle > 180f) {
@@ -101,8 +101,8 @@ public class PlayerScript : MonoBehaviour {
             float distance = closest != null ? Vector3.Distance(closest.transform.position, transform.position) : Mathf.Infinity;
             if (distance <= 5f)
             {
-                Vector3 targetPostition = new Vector3(closest.transform.position.x, this.gameObject.transform.position.y, closest.transform.position.z);
-                this.gameObject.transform.LookAt(targetPostition);
+                Vector3 targetPosition = new Vector3(closest.transform.position.x, this.gameObject.transform.position.y, closest.transform.position.z);
+                this.gameObject.transform.LookAt(targetPosition);
             }
             typeAttack = !typeAttack;
             if (typeAttack == false)
