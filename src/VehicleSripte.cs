@@ -24,11 +24,11 @@ public class VehicleSripte : MonoBehaviour {
     public void Patrolling() {
         // Height is dropped from both points so only horizontal distance counts, and a waypoint
         // above or below the vehicle can still be reached.
-        Vector3 curWaypointDistance = transform.position;
-        curWaypointDistance.y = 0;
+        Vector3 curPosition = transform.position;
+        curPosition.y = 0;
         Vector3 curWaypointPosition = waypoints[curWaypoint].transform.position;
         curWaypointPosition.y = 0;
-        if (Vector3.Distance(curWaypointDistance, curWaypointPosition) <= minWaypointDistance) {
+        if (Vector3.Distance(curPosition, curWaypointPosition) <= minWaypointDistance) {
             // The index wraps to 0 after maxWaypoint, so the route loops.
             if (curWaypoint == maxWaypoint) {
                 curWaypoint = 0;

@@ -90,11 +90,11 @@ public class VictimScript : MonoBehaviour {
         if (runningNPC)
             agent.speed = 3f;
         {
-            Vector3 curWaypointDistance = transform.position;
-            curWaypointDistance.y = 0;
+            Vector3 curPosition = transform.position;
+            curPosition.y = 0;
             Vector3 curWaypointPosition = waypoints[curWaypoint].transform.position;
             curWaypointPosition.y = 0;
-            if (Vector3.Distance(curWaypointDistance, curWaypointPosition) <= minWaypointDistance) {
+            if (Vector3.Distance(curPosition, curWaypointPosition) <= minWaypointDistance) {
                 if (curWaypoint == maxWaypoint) {
                     curWaypoint = 0;
                 }
