@@ -54,10 +54,9 @@ public class Joystick : MonoBehaviour {
 		   
 		if (value == true) {
 			touchIndex = UICamera.currentTouchID;
-			var trans = joystickBG.transform;
             // The press point, recentred on the screen middle and scaled to UI units, becomes both
             // the base and the knob origin.
-            trans.localPosition  =   initialPos = (Vector3)((UICamera.currentTouch.pos - new Vector2(Screen.width * 0.5f, Screen.height * 0.5f)) * (minHeight/Screen.height));
+            joystickBG.transform.localPosition = initialPos = (UICamera.currentTouch.pos - new Vector2(Screen.width * 0.5f, Screen.height * 0.5f)) * (minHeight/Screen.height);
             joystickImage.transform.localPosition = initialPos;
         }
 
